@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no code; it serves only as an attachable component.
+/// </summary>
+[System.Serializable]
+public class EmptyBehaviourGamma : MonoBehaviour {
+}
