@@ -13,9 +13,7 @@ public class AITrafic : MonoBehaviour {
 	static public int score;
 
 	public void Start (){
-		bike = GameObject.FindGameObjectWithTag("Bike");
-		
-		PlayerPrefs.DeleteAll();
+		bike = GameObject.FindGameObjectWithTag("bike");
 		
 		bol = false;
 	}

@@ -12,10 +12,7 @@ public class AITrafic1 : MonoBehaviour {
 	static public int score;
 
 	public void Start (){
-		bike = GameObject.FindGameObjectWithTag("Bike");
-		
-		// Every instance clears all stored preferences, including "Score", when it starts.
-		PlayerPrefs.DeleteAll();
+		bike = GameObject.FindGameObjectWithTag("bike");
 		
 		bol = false;
 	}
