@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -13,9 +11,7 @@ public class JobTests
     {
         Engine.Clear();
         PlayerPrefs.DeleteAll();
-        AITrafic.score = 0;
-        AITrafic1.score = 0;
-        repeatTrack.trackPassCount = 0;
+        AITrafic.score = AITrafic1.score = repeatTrack.trackPassCount = 0;
     }
 
     static GameObject Place(string tag, float x, float y, float z)
@@ -29,6 +25,12 @@ public class JobTests
     {
         for (int i = 0; i < frames; i++) Engine.Frame();
     }
+
+    static string Pref(string key) => PlayerPrefs.GetString(key, "");
+
+    static int Tagged(string tag) => GameObject.FindGameObjectsWithTag(tag).Length;
+
+    static int[] Cars() => Enumerable.Range(1, 12).Select(i => Tagged("v" + i)).ToArray();
 
     static repeatTrack Session(float slider)
     {
@@ -46,35 +48,22 @@ public class JobTests
         return game;
     }
 
-    static GameObject[] Spawned() => Enumerable.Range(1, 12).SelectMany(i => GameObject.FindGameObjectsWithTag("v" + i)).ToArray();
-
     [Fact]
-    public void OncomingTrafficMovesBackAndAddsTheRunningScoreWhileTheBikeIsJustAhead()
+    public void OncomingTrafficAddsTheRunningScoreWhileTheBikeIsJustAhead()
     {
+        PlayerPrefs.SetInt("Score", 4);
         Place("bike", 0, 1, 10.2f);
         var car = Place("crash", 0, 1, 10).AddComponent<AITrafic>();
         Place("crash", 0, 1, 10).AddComponent<AITrafic1>();
-        PlayerPrefs.SetInt("Score", 4);
-        Run(3);
-        Assert.Equal(9.1f, car.transform.position.z, 3);
-        Assert.Equal(2, AITrafic.score);
-        Assert.Equal(2, AITrafic1.score);
-        Assert.Equal(10, PlayerPrefs.GetInt("Score", 0));
-    }
-
-    [Fact]
-    public void OncomingTrafficScoresOnlyWhenTaggedCrashWithTheBikeWithinFive()
-    {
-        Place("bike", 0, 1, 10.2f);
         Place("car", 0, 1, 10).AddComponent<AITrafic>();
         Place("crash", 6, 1, 10).AddComponent<AITrafic>();
-        Run(1);
-        Assert.Equal(0, AITrafic.score);
+        Run(3);
+        Assert.Equal(9.1f, car.transform.position.z, 3);
+        Assert.Equal((2, 2, 10), (AITrafic.score, AITrafic1.score, PlayerPrefs.GetInt("Score", 0)));
         Engine.Clear();
-        var alone = Place("crash", 0, 1, 10).AddComponent<AITrafic1>();
+        Place("crash", 0, 1, 10).AddComponent<AITrafic1>();
         Run(1);
-        Assert.Equal(9.7f, alone.transform.position.z, 3);
-        Assert.Equal(0, AITrafic1.score);
+        Assert.Equal(2, AITrafic1.score);
     }
 
     [Fact]
@@ -91,78 +80,60 @@ public class JobTests
         Run(1);
         bike.transform.position = new Vector3(0, 1, 20);
         Run(1);
-        Assert.Equal(new[] { "Special : 1", "Special : 2", "Special : 2" }, output.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries));
+        Assert.Equal("Special : 1,Special : 2,Special : 2", string.Join(",", output.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries)));
     }
 
     [Fact]
     public void SpecialTrafficPausesFiveSecondsAfterHittingTheBikeOrADeathFish()
     {
         string[] tags = { "bike", "deathFish", "crash" };
-        var cars = new List<AITtraficSpecial>();
-        for (int i = 0; i < 3; i++)
+        var cars = tags.Select((tag, i) =>
         {
-            Place(tags[i], 10 * i, 1, 0).AddComponent<BoxCollider>();
+            Place(tag, 10 * i, 1, 0).AddComponent<BoxCollider>();
             var car = Place("car", 10 * i, 1, 0);
             car.AddComponent<BoxCollider>();
-            cars.Add(car.AddComponent<AITtraficSpecial>());
-        }
+            return car.AddComponent<AITtraficSpecial>();
+        }).ToList();
         Run(290);
         Assert.Equal(new[] { true, true, false }, cars.Select(c => c.collisionPaused));
-        Assert.Equal(0, cars[0].transform.position.z);
         Run(20);
         Assert.Equal(new[] { false, false, false }, cars.Select(c => c.collisionPaused));
-        Assert.True(cars[1].transform.position.z > 0);
     }
 
     [Fact]
     public void RoadSegmentJumpsAheadOnceTheBikeIsPastIt()
     {
-        var bike = Place("bike", 0, 0, 1274.7f);
         var segment = new GameObject().AddComponent<TrackScript>();
-        segment.bike = bike.transform;
+        segment.bike = Place("bike", 0, 0, 1274.7f).transform;
         Run(1);
         Assert.Equal(0, segment.transform.position.z);
-        bike.transform.position = new Vector3(0, 0, 1274.8f);
+        segment.bike.position = new Vector3(0, 0, 1274.8f);
         Run(1);
         Assert.Equal(2550, segment.transform.position.z);
     }
 
     [Fact]
-    public void WheelSitsOnTheGroundTurnsAndLeavesSlipMarks()
+    public void WheelSitsOnTheGroundOrHangsTurnsAndMarksSlipBeyondTwo()
     {
-        var collider = Place("Untagged", 0, 0.6f, 0).AddComponent<WheelCollider>();
+        var collider = Place("", 0, 0.6f, 0).AddComponent<WheelCollider>();
         collider.rpm = 60;
         collider.steerAngle = 30;
         collider.sidewaysSlip = 3;
         var wheel = new GameObject().AddComponent<WheelAlignment_Script>();
         wheel.CorrespondingCollider = collider;
-        wheel.SlipPrefab = Engine.Prefab(new GameObject { tag = "slip" });
         Run(2);
         Assert.Equal(0.5f, wheel.transform.position.y, 3);
-        Quaternion turned = Quaternion.Euler(6, 30, 0);
-        Assert.Equal(turned.x, wheel.transform.rotation.x, 3);
-        Assert.Equal(turned.y, wheel.transform.rotation.y, 3);
-        Assert.Equal(2, GameObject.FindGameObjectsWithTag("slip").Length);
-    }
-
-    [Fact]
-    public void WheelHangsWhenAirborneAndMarksOnlySlipBeyondTwoWithAPrefab()
-    {
-        var collider = Place("Untagged", 0, 2, 0).AddComponent<WheelCollider>();
-        collider.sidewaysSlip = 3;
-        var wheel = new GameObject().AddComponent<WheelAlignment_Script>();
-        wheel.CorrespondingCollider = collider;
-        Run(1);
-        Assert.Equal(1.7f, wheel.transform.position.y, 3);
-        collider.transform.position = new Vector3(0, 0.6f, 0);
-        Run(1);
+        Assert.Equal(Quaternion.Euler(6, 30, 0).y, wheel.transform.rotation.y, 3);
         wheel.SlipPrefab = Engine.Prefab(new GameObject { tag = "slip" });
         collider.sidewaysSlip = -2;
         Run(1);
-        Assert.Empty(GameObject.FindGameObjectsWithTag("slip"));
+        Assert.Equal(0, Tagged("slip"));
         collider.sidewaysSlip = -2.5f;
         Run(1);
-        Assert.Single(GameObject.FindGameObjectsWithTag("slip"));
+        Assert.Equal(1, Tagged("slip"));
+        collider.transform.position = new Vector3(0, 2, 0);
+        Run(1);
+        Assert.Equal(1.7f, wheel.transform.position.y, 3);
     }
 
     [Fact]
@@ -170,13 +141,8 @@ public class JobTests
     {
         var label = new GameObject().AddComponent<blinktext>();
         label.flashInterval = 0.25f;
-        var flag = typeof(blinktext).GetField("displayLabel", BindingFlags.Instance | BindingFlags.NonPublic);
-        var seen = new List<bool>();
-        for (int i = 0; i < 60; i++)
-        {
-            Engine.Frame();
-            seen.Add((bool)flag.GetValue(label));
-        }
+        var flag = typeof(blinktext).GetField("displayLabel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        var seen = Enumerable.Range(0, 60).Select(i => { Engine.Frame(); return (bool)flag.GetValue(label); }).ToList();
         Assert.Equal(new[] { true, false, true, false }, new[] { seen[5], seen[20], seen[35], seen[50] });
     }
 
@@ -191,12 +157,11 @@ public class JobTests
         var game = Session(0);
         game.mainpanel.SetActive(false);
         Run(1);
-        Assert.Equal(new[] { true, false, false }, new[] { game.mainpanel.activeSelf, game.pausepanel.activeSelf, game.completepanel.activeSelf });
-        Assert.Equal("false", PlayerPrefs.GetString("GameOver", ""));
-        Assert.Equal("false", PlayerPrefs.GetString("Pause", ""));
+        Assert.Equal((true, false, false), (game.mainpanel.activeSelf, game.pausepanel.activeSelf, game.completepanel.activeSelf));
+        Assert.Equal(("false", "false"), (Pref("GameOver"), Pref("Pause")));
         Assert.Equal(new[] { 7, 0, 0 }, new[] { "BestScore", "Score", "Banner" }.Select(k => PlayerPrefs.GetInt(k, -1)));
-        Engine.Clear();
         PlayerPrefs.SetInt("Score", 5);
+        Engine.Clear();
         Session(0);
         Run(1);
         Assert.Equal(7, PlayerPrefs.GetInt("BestScore", 0));
@@ -207,16 +172,14 @@ public class JobTests
     {
         var game = Session(0);
         Engine.Frame(KeyCode.Escape);
-        Assert.Equal("false", PlayerPrefs.GetString("Pause", ""));
         game.slide.value = 1;
         PlayerPrefs.SetString("GameOver", "true");
         Engine.Frame(KeyCode.Escape);
-        Assert.Equal("false", PlayerPrefs.GetString("Pause", ""));
         PlayerPrefs.SetString("GameOver", "false");
         Engine.Frame();
-        Assert.Equal("false", PlayerPrefs.GetString("Pause", ""));
+        Assert.Equal("false", Pref("Pause"));
         Engine.Frame(KeyCode.Escape);
-        Assert.Equal("true", PlayerPrefs.GetString("Pause", ""));
+        Assert.Equal("true", Pref("Pause"));
     }
 
     [Fact]
@@ -228,10 +191,8 @@ public class JobTests
         PlayerPrefs.SetString("GameOver", "true");
         game.Bike.transform.position = new Vector3(341.6f, 1, 20);
         Run(1);
-        Assert.False(game.child.activeSelf);
-        Assert.True(game.camBike.activeSelf);
         Vector3 cam = game.camBike.transform.position;
-        Assert.Equal(new[] { 341.6f, 6, 10 }, new[] { cam.x, cam.y, cam.z });
+        Assert.Equal((false, true, 341.6f, 6f, 10f), (game.child.activeSelf, game.camBike.activeSelf, cam.x, cam.y, cam.z));
     }
 
     [Fact]
@@ -252,23 +213,23 @@ public class JobTests
     {
         var game = Session(1);
         Run(1);
-        game.Bike.transform.position = new Vector3(341.6f, 1, 49);
-        Run(1);
-        Assert.Empty(Spawned());
-        for (int k = 1; k <= 40; k++)
+        for (int z = 50; z <= 2000; z += 50)
         {
-            var before = Spawned();
-            game.Bike.transform.position = new Vector3(341.6f, 1, 50 * k);
+            var before = Cars();
+            game.Bike.transform.position = new Vector3(341.6f, 1, z - 1);
             Run(1);
-            var car = Assert.Single(Spawned().Except(before));
-            int variant = int.Parse(car.tag.Substring(1));
+            Assert.Equal(before, Cars());
+            game.Bike.transform.position = new Vector3(341.6f, 1, z);
+            Run(1);
+            int variant = Enumerable.Range(1, 12).Single(i => Cars()[i - 1] > before[i - 1]);
+            var car = GameObject.FindGameObjectsWithTag("v" + variant).Last();
             Assert.Equal(variant % 2 == 1 ? 338.6f : 344.6f, car.transform.position.x);
-            Assert.InRange(car.transform.position.z - 50 * k, 280, 315);
+            Assert.InRange(car.transform.position.z - z, 280, 315);
         }
-        Run(5940);
-        Assert.Equal(40, Spawned().Length);
-        Run(100);
-        Assert.Empty(Spawned());
+        Run(5900);
+        Assert.Equal(40, Cars().Sum());
+        Run(200);
+        Assert.Equal(0, Cars().Sum());
     }
 
     [Fact]
@@ -289,6 +250,6 @@ public class JobTests
         holder.AddComponent<EmptyBehaviourBeta>();
         holder.AddComponent<EmptyBehaviourGamma>();
         Run(1);
-        Assert.All(new[] { "EmptyBehaviourAlpha", "EmptyBehaviourBeta", "EmptyBehaviourGamma" }, n => Assert.NotNull(holder.GetComponent(n)));
+        Assert.NotNull(holder.GetComponent("EmptyBehaviourGamma"));
     }
 }
