@@ -1,9 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
+using static Ride;
 
 public class JobTests
 {
@@ -12,13 +13,6 @@ public class JobTests
         Engine.Clear();
         PlayerPrefs.DeleteAll();
         AITrafic.score = AITrafic1.score = repeatTrack.trackPassCount = 0;
-    }
-
-    static GameObject Place(string tag, float x, float y, float z)
-    {
-        var o = new GameObject { tag = tag };
-        o.transform.position = new Vector3(x, y, z);
-        return o;
     }
 
     static void Run(int frames)
@@ -30,21 +24,10 @@ public class JobTests
 
     static int Tagged(string tag) => GameObject.FindGameObjectsWithTag(tag).Length;
 
-    static int[] Cars() => Enumerable.Range(1, 12).Select(i => Tagged("v" + i)).ToArray();
-
     static repeatTrack Session(float slider)
     {
-        var game = new GameObject().AddComponent<repeatTrack>();
-        game.slide = new GameObject().AddComponent<Slider>();
+        var game = new Ride().game;
         game.slide.value = slider;
-        game.Bike = Place("bike", 341.6f, 1, 0);
-        game.mainpanel = new GameObject();
-        game.pausepanel = new GameObject();
-        game.completepanel = new GameObject();
-        game.camBike = new GameObject();
-        game.child = new GameObject();
-        for (int i = 1; i <= 12; i++)
-            typeof(repeatTrack).GetField("VehicleVariant" + i).SetValue(game, Engine.Prefab(new GameObject { tag = "v" + i }));
         return game;
     }
 
@@ -80,7 +63,7 @@ public class JobTests
         Run(1);
         bike.transform.position = new Vector3(0, 1, 20);
         Run(1);
-        Assert.Equal("Special : 1,Special : 2,Special : 2", string.Join(",", output.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries)));
+        Assert.Equal("Special : 1\nSpecial : 2\nSpecial : 2\n", output.ToString());
     }
 
     [Fact]
@@ -140,10 +123,11 @@ public class JobTests
     public void LabelFlagTurnsOnAndOffEveryInterval()
     {
         var label = new GameObject().AddComponent<blinktext>();
-        label.flashInterval = 0.25f;
-        var flag = typeof(blinktext).GetField("displayLabel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-        var seen = Enumerable.Range(0, 60).Select(i => { Engine.Frame(); return (bool)flag.GetValue(label); }).ToList();
-        Assert.Equal(new[] { true, false, true, false }, new[] { seen[5], seen[20], seen[35], seen[50] });
+        var flag = typeof(blinktext).GetField("displayLabel", BindingFlags.Instance | BindingFlags.NonPublic);
+        Run(40);
+        Assert.False((bool)flag.GetValue(label));
+        Run(30);
+        Assert.True((bool)flag.GetValue(label));
     }
 
     [Fact]
@@ -221,15 +205,14 @@ public class JobTests
             Assert.Equal(before, Cars());
             game.Bike.transform.position = new Vector3(341.6f, 1, z);
             Run(1);
-            int variant = Enumerable.Range(1, 12).Single(i => Cars()[i - 1] > before[i - 1]);
-            var car = GameObject.FindGameObjectsWithTag("v" + variant).Last();
-            Assert.Equal(variant % 2 == 1 ? 338.6f : 344.6f, car.transform.position.x);
+            var car = Assert.Single(Cars().Except(before));
+            Assert.Equal(car.tag == "crash" ? 338.6f : 344.6f, car.transform.position.x);
             Assert.InRange(car.transform.position.z - z, 280, 315);
         }
         Run(5900);
-        Assert.Equal(40, Cars().Sum());
+        Assert.Equal(40, Cars().Length);
         Run(200);
-        Assert.Equal(0, Cars().Sum());
+        Assert.Empty(Cars());
     }
 
     [Fact]

@@ -11,11 +11,11 @@ namespace UnityEngine
     {
         internal class Routine { public MonoBehaviour owner; public IEnumerator body; public float at; }
 
-        internal static readonly List<GameObject> objects = new List<GameObject>();
-        static readonly HashSet<Component> started = new HashSet<Component>();
-        static readonly List<Routine> routines = new List<Routine>();
-        static readonly List<(Object obj, float at)> destroys = new List<(Object, float)>();
-        static readonly HashSet<(GameObject, GameObject)> touching = new HashSet<(GameObject, GameObject)>();
+        internal static readonly List<GameObject> objects = new();
+        static readonly HashSet<Component> started = new();
+        static readonly List<Routine> routines = new();
+        static readonly List<(Object obj, float at)> destroys = new();
+        static readonly HashSet<(GameObject, GameObject)> touching = new();
 
         public static GameObject Prefab(GameObject original)
         {
@@ -74,7 +74,7 @@ namespace UnityEngine
 
         static void Collide()
         {
-            var boxes = objects.Where(o => o.activeSelf && o.GetComponent("BoxCollider") != null).ToList();
+            var boxes = objects.Where(o => o.activeSelf && Box(o) != null).ToList();
             foreach (var a in boxes)
                 foreach (var b in boxes)
                 {
@@ -86,10 +86,12 @@ namespace UnityEngine
                 }
         }
 
+        static BoxCollider Box(GameObject o) => o.GetComponent("BoxCollider") as BoxCollider;
+
         static bool Overlap(GameObject a, GameObject b)
         {
             Vector3 d = a.transform.position - b.transform.position;
-            Vector3 s = ((BoxCollider)a.GetComponent("BoxCollider")).size + ((BoxCollider)b.GetComponent("BoxCollider")).size;
+            Vector3 s = Box(a).size + Box(b).size;
             return Mathf.Abs(d.x) * 2 <= s.x && Mathf.Abs(d.y) * 2 <= s.y && Mathf.Abs(d.z) * 2 <= s.z;
         }
     }

@@ -33,7 +33,7 @@ namespace UnityEngine
     {
         public string tag = "Untagged";
         public bool activeSelf { get; internal set; } = true;
-        internal readonly List<Component> components = new List<Component>();
+        internal readonly List<Component> components = new();
 
         public GameObject()
         {
