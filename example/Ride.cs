@@ -7,7 +7,7 @@ public class Ride
 {
     public readonly GameObject bike = Box("bike", 341.6f, 1.5f);
     public readonly repeatTrack game = new GameObject().AddComponent<repeatTrack>();
-    public readonly WheelCollider[] colliders;
+    readonly WheelCollider[] colliders;
     readonly WheelAlignment_Script[] wheels;
     readonly TrackScript[] road;
     readonly trailerscript hitch;
@@ -80,10 +80,11 @@ public class Ride
 
     public override string ToString()
     {
-        int paused = Cars().Count(c => (c.GetComponent("AITtraficSpecial") as AITtraficSpecial)?.collisionPaused == true);
+        var cars = Cars();
+        int paused = cars.Count(c => (c.GetComponent("AITtraficSpecial") as AITtraficSpecial)?.collisionPaused == true);
         return $"frame {Time.frameCount} bike {bike.transform.position} Score {PlayerPrefs.GetInt("Score", 0)}"
             + $" BestScore {PlayerPrefs.GetInt("BestScore", 0)} Pause {PlayerPrefs.GetString("Pause", "")} GameOver {PlayerPrefs.GetString("GameOver", "")}"
-            + $" passes {repeatTrack.trackPassCount} cars {Cars().Length} paused {paused}"
+            + $" passes {repeatTrack.trackPassCount} cars {cars.Length} paused {paused}"
             + $" camBike {(game.camBike.activeSelf ? game.camBike.transform.position : "off")} road {string.Join(" ", road.Select(r => r.transform.position.z))}"
             + $" wheels {string.Join(" ", wheels.Select(r => r.transform.position.y.ToString("0.##")))} slips {GameObject.FindGameObjectsWithTag("slip").Length}"
             + $" joint {(hitch.myJoint ? "found" : "none")}";

@@ -14,7 +14,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new();
         static readonly HashSet<Component> started = new();
         static readonly List<Routine> routines = new();
-        static readonly List<(Object obj, float at)> destroys = new();
+        internal static readonly List<(Object obj, float at)> destroys = new();
         static readonly HashSet<(GameObject, GameObject)> touching = new();
 
         public static GameObject Prefab(GameObject original)
@@ -51,8 +51,6 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             Time.frameCount++;
         }
-
-        internal static void Destroy(Object obj, float at) => destroys.Add((obj, at));
 
         internal static void Resume(Routine r)
         {

@@ -26,7 +26,7 @@ namespace UnityEngine
             return copy as T;
         }
 
-        public static void Destroy(Object obj, float t = 0) => Engine.Destroy(obj, Time.time + t);
+        public static void Destroy(Object obj, float t) => Engine.destroys.Add((obj, Time.time + t));
     }
 
     public class GameObject : Object
