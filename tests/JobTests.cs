@@ -46,7 +46,7 @@ public class JobTests
         Engine.Clear();
         Place("crash", 0, 1, 10).AddComponent<AITrafic1>();
         Run(1);
-        Assert.Equal(2, AITrafic1.score);
+        Assert.Equal((2, 10), (AITrafic1.score, PlayerPrefs.GetInt("Score", 0)));
     }
 
     [Fact]
