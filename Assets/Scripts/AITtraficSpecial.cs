@@ -19,7 +19,7 @@ public class AITtraficSpecial : MonoBehaviour
     void Start()
     {
        
-        bike = GameObject.FindGameObjectWithTag("bike") as GameObject;
+        bike = GameObject.FindGameObjectWithTag("bike");
         collisionPaused = false;
     }
 

@@ -114,7 +114,7 @@ public class repeatTrack : MonoBehaviour {
         }
 		
         // Traffic spawns once for every 50 units the bike travels.
-        if ((int)carDistance <= Bike.transform.position.z)
+        if (carDistance <= Bike.transform.position.z)
        
         {
 		    carDistance = (int)(Bike.transform.position.z + 50);
