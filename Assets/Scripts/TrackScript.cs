@@ -19,13 +19,11 @@ public class TrackScript : MonoBehaviour {
         {
      
           
-            float z = 0f;
-            Vector3 localPosition = transform.position;
+            Vector3 position = transform.position;
 
-            z = (transform.position.z + 2550);
-            localPosition.z = z;
+            position.z = transform.position.z + 2550;
 
-            transform.position = localPosition;
+            transform.position = position;
         }
     }
 }
