@@ -8,9 +8,9 @@ public class WheelAlignment_Script : MonoBehaviour
     public GameObject SlipPrefab;
     void Update()
     {
-        //, Update the wheel gameobjects
-        //  to match the wheel colliders.
-        RaycastHit hit = new RaycastHit();
+        // Update the wheel gameobjects
+        // to match the wheel colliders.
+        RaycastHit hit;
         // Casts from the collider centre down its up axis, up to suspension plus radius, to find
         // where the wheel touches.
         Vector3 ColliderCenterPoint = CorrespondingCollider.transform.TransformPoint(CorrespondingCollider.center);
@@ -28,16 +28,15 @@ public class WheelAlignment_Script : MonoBehaviour
         // rpm times 6 gives degrees per second, since one turn per minute is 360 over 60 seconds.
         RotationValue += CorrespondingCollider.rpm * 6 * Time.deltaTime;
          
-        WheelHit hits;
-        hits = new WheelHit();
-        CorrespondingCollider.GetGroundHit(out hits);
+        WheelHit wheelHit;
+        CorrespondingCollider.GetGroundHit(out wheelHit);
 
         // Spawns a slip effect on each frame the sideways slip exceeds 2, so hard skids leave a
         // trail.
-        if (Mathf.Abs(hits.sidewaysSlip) > 2.0f)
+        if (Mathf.Abs(wheelHit.sidewaysSlip) > 2.0f)
         {
             if (SlipPrefab)
-                Instantiate(SlipPrefab, hits.point, Quaternion.identity);
+                Instantiate(SlipPrefab, wheelHit.point, Quaternion.identity);
         
         }
     }
