@@ -36,7 +36,7 @@ public class repeatTrack : MonoBehaviour {
 	 adbol = false;
         // GameOver and Pause are kept as the strings "true" and "false" in PlayerPrefs, and other
         // code reads them from there.
-        PlayerPrefs.SetString("GameOver", ("false"));
+        PlayerPrefs.SetString("GameOver", "false");
 	  	PlayerPrefs.SetString("Pause" , "false");
         PlayerPrefs.Save();
        
@@ -70,7 +70,7 @@ public class repeatTrack : MonoBehaviour {
             if (PlayerPrefs.GetString("GameOver" ,  "false") == "false" && PlayerPrefs.GetString("Pause", "false") == "false")
                 if (Input.GetKeyDown(KeyCode.Escape))
                 {
-                    PlayerPrefs.SetString("Pause", ("true"));
+                    PlayerPrefs.SetString("Pause", "true");
                     PlayerPrefs.Save();
                     
 
