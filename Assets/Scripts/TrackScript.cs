@@ -21,7 +21,7 @@ public class TrackScript : MonoBehaviour {
           
             Vector3 position = transform.position;
 
-            position.z = transform.position.z + 2550;
+            position.z += 2550;
 
             transform.position = position;
         }
